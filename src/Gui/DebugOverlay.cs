@@ -130,7 +130,7 @@ public static class DebugOverlay
 
             // Shown only while a real call has been made: Neutral means "play your
             // personality".
-            if (b.Objective != ObjectiveKind.Neutral)
+            if (b.Objective != ObjectiveMode.None)
             {
                 _sb.Append("  [");
                 _sb.Append(b.Objective.ToString().ToUpperInvariant());

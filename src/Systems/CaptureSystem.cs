@@ -51,7 +51,7 @@ namespace UngodlyRavenfieldAI.Systems
 
                 // Urgency rises as control falls: control 0.25 on a point under attack gives 0.75,
                 // and no objective gives 0.
-                b.CaptureUrgency = (underAttack && b.Objective != ObjectiveSystem.ObjectiveKind.None)
+                b.CaptureUrgency = (underAttack && b.Objective != ObjectiveMode.None)
                     ? Mathf.Clamp01(1f - control) : 0f;
                 // The bot holds a point its team owns until control reaches the configured level,
                 // clamped to 0..1.

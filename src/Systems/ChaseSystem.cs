@@ -31,7 +31,7 @@ namespace UngodlyRavenfieldAI.Systems
             if (pt == null) { b.LostSightSince = 0f; return; }
             // Each reason for not chasing resets the lost-sight timer, so the give-up window
             // restarts from zero afterward.
-            if (b.Objective == ObjectiveSystem.ObjectiveKind.None) { b.LostSightSince = 0f; return; }
+            if (b.Objective == ObjectiveMode.None) { b.LostSightSince = 0f; return; }
             if (self.IsSeated() || self.parachuteDeployed) { b.LostSightSince = 0f; return; }
             if (c.IsOnPlayerSquad() || c.IsFollowingScriptedPath()) { b.LostSightSince = 0f; return; }
             if (c.isDefaultMovementOverridden) { b.LostSightSince = 0f; return; }

@@ -113,7 +113,7 @@ namespace UngodlyRavenfieldAI.Systems
                 b.CoverFailStreak = 0;
 
                 float chance = Mathf.Clamp01(S.FlankedCoverChance.V);
-                if (ctrl.skill == AiActorController.SkillLevel.Recruit) chance *= 0.5f;
+                if (ctrl.skill == AiActorController.SkillLevel.Beginner) chance *= 0.5f;
                 // Recruits leave flanked cover half as often.
                 if (b.Rng.NextDouble() > chance) return;
 

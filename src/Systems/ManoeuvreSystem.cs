@@ -102,7 +102,7 @@ namespace UngodlyRavenfieldAI.Systems
                 if (!ctrl.CanCalculateNewPath()) return;
                 // The claim comes after the path check, so a man never holds a claim he could not
                 // use. The cooldown is set only once a Goto has actually been issued.
-                if (!MovementIntent.TryClaim(b, MovementIntent.Priority.Manoeuvre)) return;
+                if (!MovementIntent.TryClaim(b, MovementIntent.Opportunistic)) return;
                 ctrl.Goto(chosen, false);
                 b.FlankUntil = Time.time + Mathf.Clamp(Cfg.S.FlankCooldown.V, 1f, 60f);
                 Log.Debug((self.name ?? "?") + " manoeuvring to flank at " + offset.ToString("0") + "m (target " + dist.ToString("0") + "m out).");

@@ -41,7 +41,7 @@ namespace UngodlyRavenfieldAI.Systems
                 {
                     switch (ctrl.skill)
                     {
-                        case AiActorController.SkillLevel.Recruit:
+                        case AiActorController.SkillLevel.Beginner:
                             threshold *= Mathf.Clamp01(S.RecruitReloadHabit.V);
                             break;
                         case AiActorController.SkillLevel.Veteran:

@@ -90,7 +90,7 @@ namespace UngodlyRavenfieldAI.Systems
             if (sq == null || sq.disbanded) return;
             if (ctrl.HasSpottedTarget()) return;
             // Leaders holding a consolidation or Defend are never pulled away.
-            if (b.Objective != ObjectiveMode.Advance) return;     // an explicit Defend is never overridden
+            if (b.Objective != ObjectiveMode.Assault) return;     // an explicit Defend is never overridden
             if (CaptureSystem.IsConsolidating(b)) return;
             if (Time.time < b.ReinforceCheckAt) return;
             // Rescheduled before the cooldown and chance rolls, so a failed roll waits 5 seconds.

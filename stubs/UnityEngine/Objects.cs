@@ -150,8 +150,21 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Host call: runs Update on every live, enabled behaviour.</summary>
-        public static void RunUpdate() { Run("Update"); }
+        readonly Dictionary<string, float> _invokes = new Dictionary<string, float>();
+
+        /// <summary>Calls the named method once Time.time has passed the delay (checked each RunUpdate).</summary>
+        public void Invoke(string methodName, float time) { _invokes[methodName] = Time.time + time; }
+        public void CancelInvoke(string methodName) { _invokes.Remove(methodName); }
+
+        /// <summary>Host call: runs due Invokes, then Update, on every live, enabled behaviour.</summary>
+        public static void RunUpdate()
+        {
+            foreach (Component c in GameObject.AllComponents())
+                if (c is MonoBehaviour mb && mb._invokes.Count > 0)
+                    foreach (var kv in new List<KeyValuePair<string, float>>(mb._invokes))
+                        if (Time.time >= kv.Value) { mb._invokes.Remove(kv.Key); Send(mb, kv.Key); }
+            Run("Update");
+        }
 
         /// <summary>Host call: runs OnGUI on every live, enabled behaviour, as one IMGUI frame.</summary>
         public static void RunOnGUI()
