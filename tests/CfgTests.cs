@@ -15,7 +15,12 @@ namespace Tests
     {
         readonly string _dir = Path.Combine(Path.GetTempPath(), "cfgtests-" + Guid.NewGuid().ToString("N"));
 
-        public void Dispose() { if (Directory.Exists(_dir)) Directory.Delete(_dir, true); }
+        // These tests rebuild the settings on their own files; the plug-in's next start rebuilds them on its own.
+        public void Dispose()
+        {
+            Battle.Unload();
+            if (Directory.Exists(_dir)) Directory.Delete(_dir, true);
+        }
 
         string NewPath() { return Path.Combine(_dir, "UngodlyRavenfieldAI.cfg"); }
 

@@ -1,0 +1,40 @@
+using System.IO;
+using UngodlyRavenfieldAI.Cfg;
+using UnityEngine;
+
+namespace Tests
+{
+    /// <summary>
+    /// Per-test set-up through the plug-in's own calls: the plug-in is started once, the way the
+    /// example starts it (so Awake applies the real patches); each test then gets a new map
+    /// (sceneLoaded) with every setting back at its default.
+    /// </summary>
+    public static class Battle
+    {
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "ungodly-tests-" + System.Environment.ProcessId);
+
+        /// <summary>A new empty map. Predictable: every bot thinks every frame and has no personality.</summary>
+        public static void New(bool predictable = true)
+        {
+            if (Host.Plugin == null) Host.LoadPlugin(Root);
+            foreach (IOpt o in S.All) o.ResetToDefault();
+            if (predictable)
+            {
+                S.BrainTickStride.V = 1;
+                S.PersonalitiesEnabled.V = false;
+            }
+            Input.ClearKeys();
+            Host.NewScene("Test");
+        }
+
+        /// <summary>Stops the plug-in (OnDestroy), so the next New starts it again from its file.</summary>
+        public static void Unload()
+        {
+            if (Host.Plugin == null) return;
+            Object.Destroy(Host.Plugin);
+            Host.Plugin = null;
+        }
+
+        public static void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(); }
+    }
+}
