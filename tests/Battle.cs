@@ -36,5 +36,31 @@ namespace Tests
         }
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(); }
+
+        /// <summary>A vehicle of a team with a driver's seat and the given number of passenger seats.</summary>
+        public static T Vehicle<T>(int team, Vector3 position, int passengerSeats = 1) where T : Vehicle, new()
+        {
+            var go = new GameObject(typeof(T).Name);
+            var v = go.AddComponent<T>();
+            v.ownerTeam = team;
+            v.transform.position = position;
+            for (int i = 0; i <= passengerSeats; i++)
+            {
+                var seat = go.AddComponent<Seat>();
+                seat.vehicle = v;
+                seat.driver = i == 0;
+                v.seats.Add(seat);
+            }
+            Host.Manager.vehicles.Add(v);
+            return v;
+        }
+
+        /// <summary>Seats a soldier as the game does when he climbs in.</summary>
+        public static void Seat(AiActorController c, Seat seat)
+        {
+            seat.occupant = c.actor;
+            c.StartSeated(seat);
+            c.actor.transform.position = seat.vehicle.transform.position;
+        }
     }
 }
