@@ -1,0 +1,142 @@
+using System;
+using UngodlyRavenfieldAI.Cfg;
+using UnityEngine;
+using Xunit;
+using Eff = AiActorController.EvaluatedWeaponEffectiveness;
+
+namespace Tests
+{
+    /// <summary>One test per AI job, AirDefenceSystem to ChaseSystem, through the host loop.</summary>
+    public class JobsAirDefenceToChaseTests
+    {
+        /// <summary>Runs frames until the condition holds (or the frames run out); true if it held.</summary>
+        static bool Until(Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++) Battle.Frames(1);
+            return done();
+        }
+
+        /// <summary>An enemy soldier seated as the driver of a new vehicle.</summary>
+        static T Crewed<T>(int team, Vector3 position, out AiActorController crew) where T : Vehicle, new()
+        {
+            var v = Battle.Vehicle<T>(team, position);
+            crew = Host.Soldier("Crew", team, position);
+            Battle.Seat(crew, v.seats[0]);
+            return v;
+        }
+
+        [Fact]
+        public void AirDefenceKeepsAnAntiAirGunPreferredAgainstAnEnemyAircraft()
+        {
+            Battle.New();
+            var gunner = Host.Soldier("Gunner", 0, Vector3.zero);
+            Weapon aa = gunner.actor.activeWeapon;
+            aa.effectiveness[Actor.TargetType.Air] = Weapon.Effectiveness.Preferred;
+            aa.configuration.effectiveRange = 200f;                       // a long gun: demoted up close
+            aa.configuration.projectilePrefab = new GameObject("Shell");  // hitscan firearm
+            var heli = Crewed<Helicopter>(1, new Vector3(0f, 14f, 3f), out AiActorController pilot);
+            heli.aircraft = true;
+            heli.targetType = Actor.TargetType.Air;
+            Battle.Frames(70); // past the once-a-second airborne scan
+            Assert.Equal(Eff.Preferred, gunner.GetWeaponEffectivenessAgainstTarget(aa, pilot.actor));
+        }
+
+        [Fact]
+        public void AircraftBadlyDamagedHelicopterClimbsAway()
+        {
+            Battle.New();
+            var heli = Crewed<Helicopter>(0, new Vector3(0f, 50f, 0f), out AiActorController pilot);
+            heli.aircraft = true;
+            heli.health = 0.2f * heli.maxHealth;
+            Vector4 input = pilot.GenerateHelicopterInput();
+            Assert.Equal(0.75f, input.y, 3);
+            Assert.Equal(-0.35f, input.w, 3);
+        }
+
+        [Fact]
+        public void AmbushDefendingSquadHoldsFireAsAnUnseenEnemyApproaches()
+        {
+            Battle.New();
+            Host.PointAt(new Vector3(0f, 0f, 30f), 0).isContested = true;
+            var squad = new Squad(0, 1);
+            Host.Soldier("Leader", 0, Vector3.zero, squad);
+            Host.Soldier("Raven", 1, new Vector3(0f, 0f, 60f));
+            Assert.True(Until(() => squad.engagementRule == Squad.EngagementRule.HoldFire, 30));
+        }
+
+        [Fact]
+        public void AssaultAttackerWaitsForHisSpreadOutSquad()
+        {
+            Battle.New();
+            var point = Host.PointAt(new Vector3(0f, 0f, 30f), 1);
+            point.dominantTeam = 0;
+            var squad = new Squad(0, 1);
+            var bot = Host.Soldier("Bot", 0, Vector3.zero, squad);
+            for (int i = 0; i < 3; i++) Host.Soldier("Mate" + i, 0, new Vector3(-30f - 5f * i, 0f, 0f), squad);
+            Battle.Frames(2);
+            Assert.True(bot.IsHalted());
+        }
+
+        [Fact]
+        public void AwarenessIdleBotLooksAtACrewedEnemyVehicle()
+        {
+            Battle.New();
+            var bot = Host.Soldier("Bot", 0, Vector3.zero);
+            var car = Crewed<Vehicle>(1, new Vector3(0f, 0f, 50f), out _);
+            Battle.Frames(1);
+            Assert.Same(car.transform, bot.overrideLookTarget);
+        }
+
+        [Fact]
+        public void BehaviourWidensTheFieldOfView()
+        {
+            Battle.New();
+            var bot = Host.Soldier("Bot", 0, Vector3.zero);
+            bot.fovSees = false;
+            Actor At(float degrees)
+            {
+                float r = degrees * Mathf.Deg2Rad;
+                return Host.Soldier("Target", 1, new Vector3(Mathf.Sin(r), 0f, Mathf.Cos(r)) * 20f).actor;
+            }
+            Assert.True(bot.CanSeeActorFOV(At(52f)));
+            Assert.False(bot.CanSeeActorFOV(At(70f)));
+        }
+
+        [Fact]
+        public void BugfixBotDropsADeadTarget()
+        {
+            Battle.New();
+            var bot = Host.Soldier("Bot", 0, Vector3.zero);
+            var enemy = Host.Soldier("Raven", 1, new Vector3(0f, 0f, 30f));
+            enemy.actor.dead = true;
+            bot.target = enemy.actor;
+            Battle.Frames(1);
+            Assert.Null(bot.target);
+        }
+
+        [Fact]
+        public void CaptureAttackersCallSmokeOnAContestedEnemyFlag()
+        {
+            Battle.New();
+            var point = Host.PointAt(new Vector3(0f, 0f, 30f), 1);
+            point.isContested = true;
+            point.control = 0.3f;
+            Host.Soldier("Leader", 0, Vector3.zero, new Squad(0, 1));
+            Battle.Frames(1);
+            var smoke = Assert.Single(Host.Manager.smokeTargets);
+            Assert.Equal(0, smoke.Value);
+            Assert.Equal(18f, smoke.Key.magnitude, 2); // the leader faces the flag, 18 m ahead of him
+        }
+
+        [Fact]
+        public void ChaseDefenderFarFromHisFlagIsRecalled()
+        {
+            Battle.New();
+            S.ChaseLeash.V = 40f;
+            var point = Host.PointAt(new Vector3(0f, 0f, 45f), 0);
+            point.isContested = true;
+            var bot = Host.Soldier("Bot", 0, Vector3.zero);
+            Assert.True(Until(() => bot.lastOrder == "Goto" && bot.destination == point.transform.position, 60 * 60));
+        }
+    }
+}
