@@ -18,6 +18,7 @@ public static class Host
     public static CapturePoint Point;
     public static readonly List<AiActorController> Soldiers = new List<AiActorController>();
     static readonly List<Object> _scene = new List<Object>();
+    static GameObject _bullet;
 
     /// <summary>The mod loader's part: the config folder under the working folder, then the plug-in.</summary>
     public static void LoadPlugin(string root)
@@ -55,6 +56,8 @@ public static class Host
         var actor = go.AddComponent<Actor>();
         actor.team = team;
         var rifle = go.AddComponent<Weapon>();
+        if (_bullet == null) (_bullet = new GameObject("Bullet")).AddComponent<Projectile>();
+        rifle.configuration.projectilePrefab = _bullet;
         actor.weapons = new Weapon[] { rifle };
         actor.activeWeapon = rifle;
         var ctrl = go.AddComponent<AiActorController>();
