@@ -155,7 +155,7 @@ namespace UngodlyRavenfieldAI.Systems
                 bool reported = false;
                 try
                 {
-                    structure = seen.GetTargetType() != Actor.TargetType.Undefined;
+                    structure = seen.GetTargetType() != Actor.TargetType.Infantry;
                     reported = S.ReportedTargetsFocused.V && seen.IsHighlighted();
                 }
                 catch { }
