@@ -40,9 +40,9 @@ namespace UngodlyRavenfieldAI.Systems
             bool important = false;
             try
             {
-                // Any target type other than infantry counts as important on its own; the
-                // threat threshold below only matters for infantry targets.
-                if (target.GetTargetType() != Actor.TargetType.Infantry) important = true;
+                // Any target type other than the default counts as important on its own; the
+                // threat threshold below only matters for default-type targets.
+                if (target.GetTargetType() != default(Actor.TargetType)) important = true;
             }
             catch
             {

@@ -11,7 +11,7 @@ public class Hurtable : MonoBehaviour
 
 public class Actor : Hurtable
 {
-    public enum TargetType { Undefined, Infantry, InfantryGroup, Unarmored, Armored, Air, AirFastMover }
+    public enum TargetType { Infantry, InfantryGroup, Unarmored, Armored, Air, AirFastMover, Undefined }
 
     public ActorController controller;
     public Weapon activeWeapon;
