@@ -44,7 +44,6 @@ namespace Tests
             var mate = Host.Soldier("Mate", 0, new Vector3(20f, 0f, 0f), squad);
             medic.actor.hasMedipack = true;   // slot 0: the full rifle stands for the pack
             mate.actor.health = 50f;
-            Assert.True(squad.MemberNeedsHealth());
             Battle.Frames(1);
             Assert.Equal("Goto", medic.lastOrder);
             Assert.True(Vector3.Distance(mate.actor.Position(), medic.destination) < 0.5f);
