@@ -74,6 +74,8 @@ namespace UngodlyRavenfieldAI.Core
                 WithdrawSystem.Tick(brain, dt);
                 ResponseSystem.Tick(brain, dt);
                 LocalForceSystem.Tick(brain, dt);
+                AwarenessSystem.TickDangerSense(brain, dt);
+                EmplacementSystem.Tick(brain, dt);
                 return;
             }
             MovementSystem.Tick(brain, dt);

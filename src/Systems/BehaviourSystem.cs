@@ -67,10 +67,10 @@ namespace UngodlyRavenfieldAI.Systems
             if (b == null) return;
 
             float caution = S.SuppressionCaution.V;
-            if (!result && caution > 1f)
+            if (!result && caution > 1f && !ctrl.HasSpottedTarget())
             {
-                // Example: caution 1.5 with Nerve 1 keeps the bot cautious for 0.8 s after last
-                // seeing its target; Nerve is floored at 0.2 so the window stays finite.
+                // Example: caution 1.5 with Nerve 1 keeps the bot cautious for 0.8 s after it
+                // loses sight of its target; Nerve is floored at 0.2 so the window stays finite.
                 float extra = (caution - 1f) * 1.6f / Mathf.Max(0.2f, b.T.Nerve);
                 // LastTargetSeenTime of 0 means the target was never seen, so no lingering caution
                 // applies.

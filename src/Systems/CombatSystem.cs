@@ -147,7 +147,7 @@ namespace UngodlyRavenfieldAI.Systems {
             // Eager bots hold less often, because eager is in the divisor. With patience 1, eager
             // 1 and all factors 1, the chance is 0.55. The 0.2 floor on aggression caps how far a
             // timid bot can push it, and the clamp keeps it at 1 or below.
-            float chance = Mathf.Clamp01(0.55f * b.T.AimPatience / eager * ObjectiveSystem.HoldFactor(b) * SquadSystem.RoleHoldFactor(b) * CaptureSystem.ConsolidationHold(b) * Mathf.Clamp(S.PositioningStrength.V, 0f, 2.5f));
+            float chance = Mathf.Clamp01(0.55f * b.T.AimPatience / eager * ObjectiveSystem.HoldFactor(b) * SquadSystem.RoleHoldFactor(b) * CaptureSystem.ConsolidationHold(b) * PostureSystem.DisciplineFactor(b) * Mathf.Clamp(S.PositioningStrength.V, 0f, 2.5f));
             if ((float)b.Rng.NextDouble() > chance) return;
 
             float len = Mathf.Clamp(0.9f * S.CombatHoldDurationMul.V * b.T.AimPatience, 0.15f, 6f);
