@@ -532,6 +532,7 @@ namespace UngodlyRavenfieldAI.Patches
         private static void Post_WantsToFire(AiActorController __instance, ref bool __result)
         {
             try { Systems.MuzzleSystem.AdjustWantsToFire(__instance, ref __result); } catch { }
+            try { if (__result) Systems.WeaponSystem.NoteFired(Brains.Get(__instance), __instance.actor.activeWeapon); } catch { }
         }
 
         private static void Post_ShouldUseAlternativePath(AiActorController __instance, ref bool __result)

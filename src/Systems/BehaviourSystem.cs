@@ -69,12 +69,12 @@ namespace UngodlyRavenfieldAI.Systems
             float caution = S.SuppressionCaution.V;
             if (!result && caution > 1f)
             {
-                // Example: caution 1.5 with Nerve 1 keeps the bot cautious for 0.8 s after last
-                // seeing its target; Nerve is floored at 0.2 so the window stays finite.
+                // Example: caution 1.5 with Nerve 1 keeps the bot cautious for 0.8 s after the
+                // last incoming fire; Nerve is floored at 0.2 so the window stays finite.
                 float extra = (caution - 1f) * 1.6f / Mathf.Max(0.2f, b.T.Nerve);
-                // LastTargetSeenTime of 0 means the target was never seen, so no lingering caution
+                // LastIncomingFireAt of 0 means the bot was never shot at, so no lingering caution
                 // applies.
-                if (Time.time - b.LastTargetSeenTime < extra && b.LastTargetSeenTime > 0f)
+                if (Time.time - b.LastIncomingFireAt < extra && b.LastIncomingFireAt > 0f)
                     result = true;
             }
             else if (result && caution < 1f)
