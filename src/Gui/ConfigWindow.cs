@@ -145,7 +145,8 @@ namespace UngodlyRavenfieldAI.Gui
                         Status("Hotkey set to " + k + ".");
                     }
                     _capturing = null;
-                    IsCapturingKey = false;
+                    // IsCapturingKey stays true for the rest of this frame, so the key just
+                    // captured does not also toggle the window; the next call clears it.
                     return;
                 }
             }

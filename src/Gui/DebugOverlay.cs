@@ -163,7 +163,7 @@ public static class DebugOverlay
             // tag instead of the whole label.
             try
             {
-                if (c.squad != null && c.squad.engagementRule == Squad.EngagementRule.OnlyShootIfShot)
+                if (c.squad != null && c.squad.engagementRule == Squad.EngagementRule.HoldFire)
                     any = Flag("AMBUSH", ref any);
             }
             catch { }
