@@ -8,14 +8,6 @@ namespace Tests
     /// <summary>One test per AI job, CohesionSystem to EmplacementSystem (jobs.md), through the host loop.</summary>
     public class JobsCohesionToEmplacementTests
     {
-        /// <summary>A rifle that fires bullets (hitscan), which the plug-in counts as a firearm.</summary>
-        static AiActorController Rifleman(string name, int team, Vector3 pos, Squad squad = null)
-        {
-            var c = Host.Soldier(name, team, pos, squad);
-            c.actor.activeWeapon.configuration.projectilePrefab = new GameObject("Bullet");
-            return c;
-        }
-
         static float Turn(Vector3 v) { return Mathf.Abs(Vector3.SignedAngle(Vector3.forward, v, Vector3.up)); }
 
         [Fact]
@@ -46,7 +38,7 @@ namespace Tests
         public void CombatSystem_PausesToAimAtRange()
         {
             Battle.New();
-            var c = Rifleman("Shooter", 0, Vector3.zero);
+            var c = Host.Soldier("Shooter", 0, Vector3.zero);
             c.target = Host.Soldier("Foe", 1, new Vector3(0f, 0f, 40f)).actor;
             bool halted = false;
             for (int i = 0; i < 600 && !halted; i++) { Battle.Frames(1); halted = c.IsHalted(); }
@@ -65,8 +57,8 @@ namespace Tests
             var full = new AiActorController[8];
             for (int i = 0; i < 8; i++)
             {
-                low[i] = Rifleman("Low" + i, 0, new Vector3(-30f + i * 2f, 0f, 0f));
-                full[i] = Rifleman("Full" + i, 0, new Vector3(14f + i * 2f, 0f, 0f));
+                low[i] = Host.Soldier("Low" + i, 0, new Vector3(-30f + i * 2f, 0f, 0f));
+                full[i] = Host.Soldier("Full" + i, 0, new Vector3(14f + i * 2f, 0f, 0f));
                 low[i].actor.activeWeapon.ammo = 0;
                 low[i].actor.activeWeapon.spareAmmo = 5;
                 low[i].target = full[i].target = foe;
@@ -91,7 +83,7 @@ namespace Tests
         public void ConditionsSystem_OutrangedBotClosesIn()
         {
             Battle.New();
-            var c = Rifleman("Shooter", 0, Vector3.zero);
+            var c = Host.Soldier("Shooter", 0, Vector3.zero);
             var foe = Host.Soldier("Foe", 1, new Vector3(0f, 0f, 250f));
             c.target = foe.actor;
             Battle.Frames(60 * 7);

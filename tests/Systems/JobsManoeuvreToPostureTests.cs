@@ -84,8 +84,6 @@ namespace Tests
             var bot = Host.Soldier("Rifleman", 0, Vector3.zero);
             var foe = Host.Soldier("Foe", 1, new Vector3(0f, 0f, 150f));
             bot.actor.activeWeapon.configuration.effectiveRange = 50f;
-            // A gun fires something: without a projectile the plug-in files it as a utility item.
-            bot.actor.activeWeapon.configuration.projectilePrefab = new GameObject("Bullet");
             bot.wantsToFire = true;
             bot.target = foe.actor;
             Assert.False(bot.WantsToFire());

@@ -7,14 +7,6 @@ namespace Tests
     /// <summary>One test per AI job, ReloadSystem to SquadSystem, through the plug-in as the host runs it.</summary>
     public class JobsReloadToSquadTests
     {
-        /// <summary>A rifle that fires bullets (a projectile prefab with no explosive part), so the mod reads it as a firearm.</summary>
-        static Weapon Rifle(AiActorController c)
-        {
-            Weapon w = c.actor.activeWeapon;
-            w.configuration.projectilePrefab = new GameObject("Bullet");
-            return w;
-        }
-
         /// <summary>Runs a body at an early game time, then lets the clock go on from the later of then and before.</summary>
         static void At(float time, System.Action body)
         {
@@ -28,7 +20,7 @@ namespace Tests
         {
             Battle.New();
             var c = Host.Soldier("Rifleman", 0, Vector3.zero);
-            Weapon w = Rifle(c);
+            Weapon w = c.actor.activeWeapon;
             Battle.Frames(1);
             Assert.False(c.Reload());                       // full magazine: stock answer stands
             w.configuration.ammo = 20; w.ammo = 3;          // 15%, spare ammo, no target, not under fire

@@ -7,15 +7,6 @@ namespace Tests
     /// <summary>One test per AI job from StrategySystem to WithdrawSystem, through the plug-in as the host runs it.</summary>
     public class JobsStrategyToWithdrawTests
     {
-        /// <summary>Gives a soldier's weapon a projectile, as a game firearm has (no projectile reads as a utility tool).</summary>
-        static Weapon Arm(AiActorController c)
-        {
-            var prefab = new GameObject("Bullet");
-            prefab.AddComponent<Projectile>();
-            c.actor.activeWeapon.configuration.projectilePrefab = prefab;
-            return c.actor.activeWeapon;
-        }
-
         static Weapon Grenade(AiActorController c)
         {
             var prefab = new GameObject("Grenade");
@@ -39,7 +30,6 @@ namespace Tests
             {
                 var blue = Host.Soldier("Blue", 0, new Vector3(-190f + i * 20f, 0f, -30f));
                 var red = Host.Soldier("Red", 1, new Vector3(-190f + i * 20f, 0f, 30f));
-                Arm(blue); Arm(red);
                 blue.target = red.actor; red.target = blue.actor;
             }
             int winning = 0, losing = 0;
@@ -75,7 +65,6 @@ namespace Tests
             Battle.New();
             var gunner = Host.Soldier("Gunner", 0, Vector3.zero);
             var foe = Host.Soldier("Foe", 1, new Vector3(0f, 0f, 50f));
-            Arm(gunner);
             gunner.target = foe.actor;
             bool fired = false;
             for (int i = 0; i < 20 && !fired; i++) fired = gunner.SpamFire();
