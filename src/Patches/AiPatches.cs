@@ -111,6 +111,7 @@ namespace UngodlyRavenfieldAI.Patches
             // This must come before any Attach call, because Attach and TryPatchDraw both patch
             // through _harmony. The id given here is the one UnpatchAll later removes.
             _harmony = new Harmony(id);
+            _targets.Clear();
 
             // Tuning.
             Post(Ai("LoadParameters", typeof(int)), "AiActorController.LoadParameters", "Post_LoadParameters");

@@ -69,9 +69,9 @@ namespace UngodlyRavenfieldAI.Systems
 
         public static bool Bind()
         {
-            if (_bound) return true;
             // A failed bind is final for the session; no retry each frame.
             if (_bindFailed) return false;
+            if (_bound) return true;
             try
             {
                 _lastEnd    = AccessTools.FieldRefAccess<ActorManager, int>("lastAiUpdateEnd");

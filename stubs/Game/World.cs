@@ -47,9 +47,10 @@ public class ActorManager : MonoBehaviour
         int n = aiActorControllers.Count;
         for (int i = 0; i < n; i++) if (i < actors.Count) actorData[i] = new ActorData { dead = actors[i] == null || actors[i].dead };
         ai_ticked = 0;
+        int start = lastAiUpdateEnd;
         for (int i = 0; i < n && ai_ticked < ai_maxTickCount; i++)
         {
-            int idx = (lastAiUpdateEnd + i) % n;
+            int idx = (start + i) % n;
             if (idx == playerActorIndex || actorData[idx].dead || aiActorControllers[idx] == null) continue;
             aiActorControllers[idx].TickAiCoroutines();
             ai_ticked++;
