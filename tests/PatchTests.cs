@@ -46,6 +46,7 @@ namespace Tests
         [Fact]
         public void CompatibilityScanReportsAnotherModOnUpdate()
         {
+            Battle.New();
             var other = new Harmony("test.othermod");
             other.Patch(Update, postfix: new HarmonyMethod(typeof(PatchTests).GetMethod(nameof(ForeignPostfix), BindingFlags.NonPublic | BindingFlags.Static)));
             try
