@@ -39,13 +39,18 @@ public class ActorManager : MonoBehaviour
         actorData.Add(new ActorData());
     }
 
+    /// <summary>Each frame the actors' data follow the actors (dead or alive).</summary>
+    void Update()
+    {
+        for (int i = 0; i < actors.Count; i++) actorData[i] = new ActorData { dead = actors[i] == null || actors[i].dead };
+    }
+
     /// <summary>The stock tick: up to 50 live AIs a frame, from where the last frame stopped.</summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void UpdateAI()
     {
         updateAiCalls++;
         int n = aiActorControllers.Count;
-        for (int i = 0; i < n; i++) if (i < actors.Count) actorData[i] = new ActorData { dead = actors[i] == null || actors[i].dead };
         ai_ticked = 0;
         int start = lastAiUpdateEnd;
         for (int i = 0; i < n && ai_ticked < ai_maxTickCount; i++)
