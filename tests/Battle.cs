@@ -37,6 +37,22 @@ namespace Tests
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(); }
 
+        /// <summary>Runs frames until the condition holds (or the frames run out); true if it held.</summary>
+        public static bool Until(System.Func<bool> done, int maxFrames)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++) Host.Frame();
+            return done();
+        }
+
+        /// <summary>A new vehicle of a team with a soldier of that team seated as its driver.</summary>
+        public static T Crewed<T>(int team, Vector3 position, out AiActorController driver) where T : Vehicle, new()
+        {
+            var v = Vehicle<T>(team, position);
+            driver = Host.Soldier("Driver", team, position);
+            Seat(driver, v.seats[0]);
+            return v;
+        }
+
         /// <summary>A vehicle of a team with a driver's seat and the given number of passenger seats.</summary>
         public static T Vehicle<T>(int team, Vector3 position, int passengerSeats = 1) where T : Vehicle, new()
         {

@@ -9,22 +9,6 @@ namespace Tests
     /// <summary>One test per AI job, AirDefenceSystem to ChaseSystem, through the host loop.</summary>
     public class JobsAirDefenceToChaseTests
     {
-        /// <summary>Runs frames until the condition holds (or the frames run out); true if it held.</summary>
-        static bool Until(Func<bool> done, int maxFrames)
-        {
-            for (int i = 0; i < maxFrames && !done(); i++) Battle.Frames(1);
-            return done();
-        }
-
-        /// <summary>An enemy soldier seated as the driver of a new vehicle.</summary>
-        static T Crewed<T>(int team, Vector3 position, out AiActorController crew) where T : Vehicle, new()
-        {
-            var v = Battle.Vehicle<T>(team, position);
-            crew = Host.Soldier("Crew", team, position);
-            Battle.Seat(crew, v.seats[0]);
-            return v;
-        }
-
         [Fact]
         public void AirDefenceKeepsAnAntiAirGunPreferredAgainstAnEnemyAircraft()
         {
@@ -34,7 +18,7 @@ namespace Tests
             aa.effectiveness[Actor.TargetType.Air] = Weapon.Effectiveness.Preferred;
             aa.configuration.effectiveRange = 200f;                       // a long gun: demoted up close
             aa.configuration.projectilePrefab = new GameObject("Shell");  // hitscan firearm
-            var heli = Crewed<Helicopter>(1, new Vector3(0f, 14f, 3f), out AiActorController pilot);
+            var heli = Battle.Crewed<Helicopter>(1, new Vector3(0f, 14f, 3f), out AiActorController pilot);
             heli.aircraft = true;
             heli.targetType = Actor.TargetType.Air;
             Battle.Frames(70); // past the once-a-second airborne scan
@@ -45,7 +29,7 @@ namespace Tests
         public void AircraftBadlyDamagedHelicopterClimbsAway()
         {
             Battle.New();
-            var heli = Crewed<Helicopter>(0, new Vector3(0f, 50f, 0f), out AiActorController pilot);
+            var heli = Battle.Crewed<Helicopter>(0, new Vector3(0f, 50f, 0f), out AiActorController pilot);
             heli.aircraft = true;
             heli.health = 0.2f * heli.maxHealth;
             Vector4 input = pilot.GenerateHelicopterInput();
@@ -61,7 +45,7 @@ namespace Tests
             var squad = new Squad(0, 1);
             Host.Soldier("Leader", 0, Vector3.zero, squad);
             Host.Soldier("Raven", 1, new Vector3(0f, 0f, 60f));
-            Assert.True(Until(() => squad.engagementRule == Squad.EngagementRule.HoldFire, 30));
+            Assert.True(Battle.Until(() => squad.engagementRule == Squad.EngagementRule.HoldFire, 30));
         }
 
         [Fact]
@@ -82,7 +66,7 @@ namespace Tests
         {
             Battle.New();
             var bot = Host.Soldier("Bot", 0, Vector3.zero);
-            var car = Crewed<Vehicle>(1, new Vector3(0f, 0f, 50f), out _);
+            var car = Battle.Crewed<Vehicle>(1, new Vector3(0f, 0f, 50f), out _);
             Battle.Frames(1);
             Assert.Same(car.transform, bot.overrideLookTarget);
         }
@@ -136,7 +120,7 @@ namespace Tests
             var point = Host.PointAt(new Vector3(0f, 0f, 45f), 0);
             point.isContested = true;
             var bot = Host.Soldier("Bot", 0, Vector3.zero);
-            Assert.True(Until(() => bot.lastOrder == "Goto" && bot.destination == point.transform.position, 60 * 60));
+            Assert.True(Battle.Until(() => bot.lastOrder == "Goto" && bot.destination == point.transform.position, 60 * 60));
         }
     }
 }

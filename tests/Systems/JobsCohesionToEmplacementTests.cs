@@ -26,10 +26,8 @@ namespace Tests
         public void ColumnSystem_DriverSlowsBehindTheCarAhead()
         {
             Battle.New();
-            var car = Battle.Vehicle<Vehicle>(0, Vector3.zero);
+            Battle.Crewed<Vehicle>(0, Vector3.zero, out AiActorController driver);
             Battle.Vehicle<Vehicle>(0, new Vector3(0f, 0f, 6f));
-            var driver = Host.Soldier("Driver", 0, Vector3.zero);
-            Battle.Seat(driver, car.seats[0]);
             driver.carInput = new Vector2(0f, 0.8f);
             Assert.Equal(0.4f, driver.GenerateCarInput().y, 3);
         }
@@ -71,8 +69,7 @@ namespace Tests
         public void CombinedArmsSystem_InfantryClearTheGunLine()
         {
             Battle.New();
-            var tank = Battle.Vehicle<Vehicle>(0, Vector3.zero);
-            Battle.Seat(Host.Soldier("Crew", 0, Vector3.zero), tank.seats[0]);
+            Battle.Crewed<Vehicle>(0, Vector3.zero, out _);
             var c = Host.Soldier("Walker", 0, new Vector3(0f, 0f, 10f));
             c.velocity = new Vector3(0f, 0f, 3f);
             Battle.Frames(30);

@@ -8,9 +8,7 @@ namespace Tests
     {
         static AiActorController Driver(int team, Vector3 at)
         {
-            var car = Battle.Vehicle<Vehicle>(team, at);
-            var driver = Host.Soldier("Driver", team, at);
-            Battle.Seat(driver, car.seats[0]);
+            Battle.Crewed<Vehicle>(team, at, out AiActorController driver);
             return driver;
         }
 

@@ -8,17 +8,6 @@ namespace Tests
     /// <summary>One test per AI job, ManoeuvreSystem to PostureSystem, through the plug-in's patches.</summary>
     public class JobsManoeuvreToPostureTests
     {
-        /// <summary>Runs frames until the condition holds, at most the given number.</summary>
-        static bool FramesUntil(Func<bool> done, int max)
-        {
-            for (int i = 0; i < max; i++)
-            {
-                if (done()) return true;
-                Battle.Frames(1);
-            }
-            return done();
-        }
-
         [Fact]
         public void ManoeuvreFlanksASpottedTargetAtMidRange()
         {
@@ -29,7 +18,7 @@ namespace Tests
             // The roll made certain: a man in contact soon reads as under fire (BehaviourSystem's
             // caution), and suppressed men stop rolling to flank.
             S.FlankChance.V = 1f;
-            Assert.True(FramesUntil(() => bot.lastOrder == "Goto", 10));
+            Assert.True(Battle.Until(() => bot.lastOrder == "Goto", 10));
             // 22 m to one side, 35% of that toward the target.
             Assert.Equal(22f, Mathf.Abs(bot.destination.x), 1);
             Assert.Equal(22f * 0.35f, bot.destination.z, 1);

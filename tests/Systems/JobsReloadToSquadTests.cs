@@ -47,10 +47,8 @@ namespace Tests
         {
             Battle.New();
             var home = Host.PointAt(new Vector3(0f, 0f, -100f), 0);
-            var car = Battle.Vehicle<Vehicle>(0, Vector3.zero);
+            var car = Battle.Crewed<Vehicle>(0, Vector3.zero, out AiActorController driver);
             car.health = car.maxHealth * 0.3f;
-            var driver = Host.Soldier("Driver", 0, Vector3.zero);
-            Battle.Seat(driver, car.seats[0]);
             Battle.Frames(1);
             Assert.Equal("Goto", driver.lastOrder);
             Assert.Equal(home.transform.position, driver.destination);
@@ -123,9 +121,7 @@ namespace Tests
             Battle.New();
             var c = Host.Soldier("Spotter", 0, Vector3.zero);
             c.skill = AiActorController.SkillLevel.Normal;
-            var tank = Battle.Vehicle<Vehicle>(1, new Vector3(0f, 0f, 60f));
-            var crew = Host.Soldier("Crew", 1, tank.transform.position);
-            Battle.Seat(crew, tank.seats[0]);
+            Battle.Crewed<Vehicle>(1, new Vector3(0f, 0f, 60f), out AiActorController crew);
             c.target = crew.actor;
             // A report rolls 50% at each check, one every 6 s: 40 checks, one a frame 6 s apart.
             for (int i = 0; i < 40 && !crew.actor.IsHighlighted(); i++) { Time.time += 6f; Battle.Frames(1); }

@@ -124,9 +124,7 @@ namespace Tests
         public void VehicleSteadiesAiDriving()
         {
             Battle.New();
-            var car = Battle.Vehicle<Vehicle>(0, Vector3.zero);
-            var driver = Host.Soldier("Driver", 0, Vector3.zero);
-            Battle.Seat(driver, car.seats[0]);
+            Battle.Crewed<Vehicle>(0, Vector3.zero, out AiActorController driver);
             driver.carInput = new Vector2(0.5f, 0.8f);
             Vector2 input = driver.GenerateCarInput();
             Assert.Equal(0.466f, input.x, 3);
