@@ -226,17 +226,6 @@ namespace UnityEngine
                 }
             }
         }
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.x * v.x + v.y * v.y <= 1f) return v;
-                }
-            }
-        }
     }
 
     /// <summary>Debug drawing does nothing here (the plug-in patches it); exceptions go to standard error.</summary>
@@ -246,7 +235,6 @@ namespace UnityEngine
         [MethodImpl(MethodImplOptions.NoInlining)] public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         [MethodImpl(MethodImplOptions.NoInlining)] public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         [MethodImpl(MethodImplOptions.NoInlining)] public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Log(object message) { Console.WriteLine(message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine(exception); }
     }
 }
