@@ -1,6 +1,7 @@
 // The start: loads the plug-in into the host, builds the example battle and runs it.
 // Arguments: seconds to run (default 10), then input events: KEY@seconds (a key pressed, e.g. F5@1)
-// and click:TEXT@seconds (a click on the control showing TEXT, e.g. click:Save@2).
+// click:TEXT@seconds (a click on the control showing TEXT, e.g. click:Save@2) and
+// type:CAPTION=TEXT@seconds (TEXT typed into the field drawn after CAPTION, e.g. type:Search=grenade@2).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -33,6 +34,7 @@ static class Program
                 if (e.Key != f) continue;
                 shown = e.Value;
                 if (e.Value.StartsWith("click:")) GUI.QueueClick(e.Value.Substring(6));
+                else if (e.Value.StartsWith("type:")) { int eq = e.Value.IndexOf('='); GUI.QueueTyping(e.Value.Substring(5, eq - 5), e.Value.Substring(eq + 1)); }
                 else keys.Add((KeyCode)Enum.Parse(typeof(KeyCode), e.Value));
             }
             Host.Frame(keys.ToArray());

@@ -74,7 +74,7 @@ namespace UngodlyRavenfieldAI.Core
         }
 
         /// <summary>Right vector perpendicular to a flat direction.</summary>
-        public static Vector3 Perp(Vector3 flatDir) { return new Vector3(-flatDir.z, 0f, flatDir.x); }
+        public static Vector3 Perp(Vector3 flatDir) { return new Vector3(flatDir.z, 0f, -flatDir.x); }
 
         // ---- Actor / vehicle helpers ----
 

@@ -112,6 +112,7 @@ namespace UngodlyRavenfieldAI.Patches
             // through _harmony. The id given here is the one UnpatchAll later removes.
             _harmony = new Harmony(id);
             _targets.Clear();
+            Applied = 0; Missing = 0;
 
             // Tuning.
             Post(Ai("LoadParameters", typeof(int)), "AiActorController.LoadParameters", "Post_LoadParameters");

@@ -79,8 +79,8 @@ namespace UngodlyRavenfieldAI.Systems {
             float off = 0.55f;
             // Each probe starts 0.55 m to one side of the chest. That side is "free" when its line
             // to the target's centre is unobstructed.
-            bool leftFree = !Physics.Linecast(from + side * off, tgt.CenterPosition(), mask);
-            bool rightFree = !Physics.Linecast(from - side * off, tgt.CenterPosition(), mask);
+            bool leftFree = !Physics.Linecast(from - side * off, tgt.CenterPosition(), mask);
+            bool rightFree = !Physics.Linecast(from + side * off, tgt.CenterPosition(), mask);
             if (leftFree && !rightFree) b.LeanTarget = 1f;
             else if (rightFree && !leftFree) b.LeanTarget = -1f;
             else if (leftFree && rightFree) {

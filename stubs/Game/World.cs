@@ -52,6 +52,7 @@ public class ActorManager : MonoBehaviour
         updateAiCalls++;
         int n = aiActorControllers.Count;
         ai_ticked = 0;
+        ai_maxTickCount = 50;
         int start = lastAiUpdateEnd;
         for (int i = 0; i < n && ai_ticked < ai_maxTickCount; i++)
         {

@@ -26,15 +26,17 @@ namespace Tests
         }
 
         [Fact]
-        public void AircraftBadlyDamagedHelicopterClimbsAway()
+        public void AircraftBadlyDamagedHelicopterClimbsAndYawsAwayFromItsTarget()
         {
             Battle.New();
             var heli = Battle.Crewed<Helicopter>(0, new Vector3(0f, 50f, 0f), out AiActorController pilot);
             heli.aircraft = true;
             heli.health = 0.2f * heli.maxHealth;
+            pilot.target = Host.Soldier("Raven", 1, new Vector3(20f, 0f, 0f)).actor; // on its right
             Vector4 input = pilot.GenerateHelicopterInput();
             Assert.Equal(0.75f, input.y, 3);
             Assert.Equal(-0.35f, input.w, 3);
+            Assert.True(input.x < 0f); // yaws left
         }
 
         [Fact]
