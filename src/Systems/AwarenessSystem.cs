@@ -21,8 +21,8 @@ namespace UngodlyRavenfieldAI.Systems
             bool active = S.MasterEnabled.V && S.BehaviourEnabled.V && S.DangerSense.V;
 
             // Seated crew take the arc path even when danger sense is off; this branch is gated
-            // only by CrewArcs.
-            if (S.CrewArcs.V && act.IsSeated() && !c.HasSpottedTarget())
+            // by the master and tab switches and CrewArcs.
+            if (S.MasterEnabled.V && S.BehaviourEnabled.V && S.CrewArcs.V && act.IsSeated() && !c.HasSpottedTarget())
             {
                 UpdateCrewArc(b, c, act);
                 return;

@@ -147,17 +147,11 @@ namespace UngodlyRavenfieldAI.Systems
             try
             {
                 var seats = threat.seats;
-                // A non-null result here is taken as "no occupant to aim at", so the seat scan
-                // runs only when this call returns null. The first occupied seat found stands in
-                // as the driver.
-                Seat occ = threat.GetEmptySeat(true);
+                // The first occupied seat found stands in as the driver.
                 Actor driver = null;
-                if (occ == null)
+                for (int i = 0; i < seats.Count; i++)
                 {
-                    for (int i = 0; i < seats.Count; i++)
-                    {
-                        if (seats[i] != null && seats[i].IsOccupied()) { driver = seats[i].occupant; break; }
-                    }
+                    if (seats[i] != null && seats[i].IsOccupied()) { driver = seats[i].occupant; break; }
                 }
                 var ac = self.controller as AiActorController;
                 if (ac != null && driver != null && ac.HasEffectiveWeaponAgainst(driver)) return true;

@@ -317,7 +317,8 @@ namespace UngodlyRavenfieldAI.Systems
                 }
             }
  
-            // Null when no usable point is in range. The original method is still skipped.
+            // No usable point in range: the original method searches farther.
+            if (best == null) return true;
             __result = best;
             return false;
         }
@@ -379,6 +380,7 @@ namespace UngodlyRavenfieldAI.Systems
                 }
             }
  
+            if (best == null) return true;
             __result = best;
             return false;
         }

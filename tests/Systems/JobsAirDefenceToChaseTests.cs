@@ -71,6 +71,15 @@ namespace Tests
             var car = Battle.Crewed<Vehicle>(1, new Vector3(0f, 0f, 50f), out _);
             Battle.Frames(1);
             Assert.Same(car.transform, bot.overrideLookTarget);
+
+            // A seated gunner's crew arc stops, and its look is released, with the tab's switch.
+            var gunner = Host.Soldier("Gunner", 0, new Vector3(40f, 0f, 0f));
+            Battle.Seat(gunner, Battle.Vehicle<Vehicle>(0, gunner.actor.Position()).seats[1]);
+            Battle.Frames(1);
+            Assert.NotNull(gunner.overrideLookTarget);
+            S.BehaviourEnabled.V = false;
+            Battle.Frames(1);
+            Assert.Null(gunner.overrideLookTarget);
         }
 
         [Fact]

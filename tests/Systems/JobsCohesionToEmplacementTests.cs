@@ -20,6 +20,17 @@ namespace Tests
             Battle.Frames(5);
             Assert.True(squad.regroupCalls > 0);
             Assert.True(squad.isFollowingLeader);
+
+            // Armour fear: a driven enemy car with a free seat; only the bot whose rifle can't
+            // hurt its driver runs.
+            S.ArmourFearChance.V = 1f;
+            Battle.Crewed<Vehicle>(1, new Vector3(0f, 0f, 40f), out _);
+            var armed = Host.Soldier("Armed", 0, new Vector3(0f, 0f, 20f));
+            var unarmed = Host.Soldier("Unarmed", 0, new Vector3(5f, 0f, 20f));
+            unarmed.actor.activeWeapon.effectiveness[Actor.TargetType.Unarmored] = Weapon.Effectiveness.No;
+            Battle.Frames(2);
+            Assert.Equal("FleeFrom", unarmed.lastOrder);
+            Assert.NotEqual("FleeFrom", armed.lastOrder);
         }
 
         [Fact]
@@ -123,6 +134,8 @@ namespace Tests
             var b = Host.CoverAt(new Vector3(0f, 0f, 8f));
             b.coverage = 255;
             Assert.Same(b, Host.Cover.ClosestVacant(Vector3.zero));
+            // Beyond its own 20 m search the game's lookup still finds the nearest.
+            Assert.Same(b, Host.Cover.ClosestVacant(new Vector3(0f, 0f, 40f)));
         }
 
         [Fact]
