@@ -188,6 +188,7 @@ namespace UngodlyRavenfieldAI.Core
         public float RoadCheckAt;
         public float RoadClearUntil;
         public float RoadClearSign;
+        public Vector3 RoadClearAxis;
         public float RoadClearStrength;
 
         // Step 2 no-reload policy: defer only proven time-slack reload loops.
@@ -434,6 +435,7 @@ namespace UngodlyRavenfieldAI.Core
             RoadCheckAt = 0f;
             RoadClearUntil = 0f;
             RoadClearSign = 1f;
+            RoadClearAxis = Vector3.zero;
             RoadClearStrength = 0f;
             ReloadDeferUntil = 0f;
             TempoCheckAt = 0f;

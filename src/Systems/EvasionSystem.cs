@@ -87,6 +87,7 @@ namespace UngodlyRavenfieldAI.Systems
 
             float bestThreat = 0f;
             float bestSign = 0f;
+            Vector3 bestAxis = Vector3.zero;
 
             for (int i = 0; i < am.vehicles.Count; i++)
             {
@@ -134,6 +135,7 @@ namespace UngodlyRavenfieldAI.Systems
                 if (threat <= bestThreat) continue;
 
                 bestThreat = threat;
+                bestAxis = Util.Perp(dir);
                 // Step to the side of the lane the body is already on - out of,
                 // not further into, the path.
                 bestSign = Mathf.Abs(lateral) < 0.3f
@@ -146,6 +148,7 @@ namespace UngodlyRavenfieldAI.Systems
             if (bestThreat <= 0.02f) return;
 
             b.RoadClearSign = bestSign;
+            b.RoadClearAxis = bestAxis;
             b.RoadClearStrength = bestThreat;
             b.RoadClearUntil = Time.time + 0.8f;
             RoadClears++;
@@ -157,9 +160,9 @@ namespace UngodlyRavenfieldAI.Systems
         {
             if (b == null || Time.time >= b.RoadClearUntil) return Vector3.zero;
             if (!S.MasterEnabled.V || !S.VehiclePathEvasion.V) return Vector3.zero;
-            // The push is perpendicular to the body's own desired direction, not to the vehicle's,
-            // so it is applied sideways to where the body is heading.
-            return Util.Perp(baseDir) * b.RoadClearSign * b.RoadClearStrength
+            // The push is perpendicular to the vehicle's direction, the frame the side sign was
+            // taken in, so it leads out of the lane whichever way the body is heading.
+            return b.RoadClearAxis * b.RoadClearSign * b.RoadClearStrength
                 * Mathf.Clamp(S.VehicleEvasionStrength.V, 0f, 3f);
         }
     }

@@ -237,7 +237,7 @@ namespace UngodlyRavenfieldAI.Systems
                 {
                     // With only a side probe hitting, the boat eases away from that side without
                     // slowing.
-                    result.x = Mathf.Clamp(result.x + (right - left) * 0.6f, -1f, 1f);
+                    result.x = Mathf.Clamp(result.x + (left - right) * 0.6f, -1f, 1f);
                 }
             }
 

@@ -263,12 +263,14 @@ namespace UngodlyRavenfieldAI.Systems
 
                     if ((tt == Actor.TargetType.Air || tt == Actor.TargetType.AirFastMover)
 
+                        && result != TeammateDanger
+
                         && weapon.EffectivenessAgainst(tt) == Weapon.Effectiveness.Preferred)
 
                     {
 
                         // This overrides earlier range penalties, because air targets can sit
-                        // beyond the configured reach.
+                        // beyond the configured reach; a TeammateDanger verdict stands.
                         result = Preferred;
 
                     }

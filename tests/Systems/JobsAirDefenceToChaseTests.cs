@@ -23,6 +23,11 @@ namespace Tests
             heli.targetType = Actor.TargetType.Air;
             Battle.Frames(70); // past the once-a-second airborne scan
             Assert.Equal(Eff.Preferred, gunner.GetWeaponEffectivenessAgainstTarget(aa, pilot.actor));
+
+            // The game's own verdict that the shot endangers teammates stands.
+            var verdict = Eff.TeammateDanger;
+            UngodlyRavenfieldAI.Systems.WeaponSystem.Adjust(gunner, aa, pilot.actor, ref verdict);
+            Assert.Equal(Eff.TeammateDanger, verdict);
         }
 
         [Fact]

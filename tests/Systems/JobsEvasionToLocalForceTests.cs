@@ -26,13 +26,14 @@ namespace Tests
         public void EvasionSystemStepsAsideFromACarDrivingAtTheBot()
         {
             Battle.New();
-            var bot = Host.Soldier("Walker", 0, Vector3.zero);
-            bot.velocity = new Vector3(0f, 0f, 3f);
+            // Walking at the car, 1 m to the right of its lane's centreline (the car's right).
+            var bot = Host.Soldier("Walker", 0, new Vector3(0f, 0f, 1f));
+            bot.velocity = new Vector3(3f, 0f, 0f);
             var driver = Driver(1, new Vector3(20f, 0f, 0f));
             driver.actor.seat.vehicle.velocity = new Vector3(-10f, 0f, 0f);
             Battle.Frames(20);
             Vector3 v = bot.Velocity();
-            Assert.True(Mathf.Abs(v.x) > 0.5f, "velocity " + v);
+            Assert.True(v.z > 0.5f, "velocity " + v); // turned aside, out of the lane
         }
 
         [Fact]

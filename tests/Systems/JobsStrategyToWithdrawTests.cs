@@ -129,6 +129,22 @@ namespace Tests
             Vector2 input = driver.GenerateCarInput();
             Assert.Equal(0.466f, input.x, 3);
             Assert.Equal(0.8f, input.y, 3);
+
+            // A boat with clear water ahead and a bank seen only by its right-hand probe eases left.
+            var boat = Battle.Crewed<Vehicle>(0, new Vector3(0f, 0f, 50f), out AiActorController skipper);
+            boat.watercraft = true;
+            var bank = BoxCollider.Place(new Vector3(2.5f, 2f, 54f), new Vector3(3f, 4f, 4f));
+            WaterLevel.height = 1f;
+            try
+            {
+                skipper.boatInput = new Vector2(0f, 0.5f);
+                Assert.True(skipper.GenerateBoatInput().x < 0f);
+            }
+            finally
+            {
+                WaterLevel.height = -1000f;
+                Object.Destroy(bank.gameObject);
+            }
         }
 
         [Fact]
