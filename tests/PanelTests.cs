@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using HarmonyLib;
@@ -238,6 +239,17 @@ namespace Tests
             Assert.False(S.DangerYieldsToObjective.V);
             Host.Frame();
             Assert.Equal(stock.REACTION_TIME * 3f, AiActorController.PARAMETERS.REACTION_TIME, 4);
+
+            // On a comma-decimal locale a typed dot is still the decimal point.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                GUI.QueueTyping("Reaction Time", "1.5");
+                Host.Frame();
+                Assert.Equal(1.5f, S.ReactionTimeMul.V);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact]

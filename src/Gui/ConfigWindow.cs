@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UngodlyRavenfieldAI.Cfg;
 using UngodlyRavenfieldAI.Core;
@@ -433,7 +434,7 @@ namespace UngodlyRavenfieldAI.Gui
                 // buffer that fails to parse falls back to v, so a half-typed entry such as "-" or
                 // "0." survives between frames.
                 if (!_editBuffer.TryGetValue(key, out string buf) || !Mathf.Approximately(ParseF(buf, v), v))
-                    buf = v.ToString("0.###");
+                    buf = v.ToString("0.###", CultureInfo.InvariantCulture);
 
                 // Text is limited to 8 characters.
                 string edited = GUILayout.TextField(buf, 8, Skin.FieldStyle, GUILayout.Width(64f));
@@ -441,7 +442,7 @@ namespace UngodlyRavenfieldAI.Gui
                 // Typed text is parsed after the slider has moved, so a valid number in the field
                 // wins over the slider on the same frame; unparsable text leaves the slider value
                 // in place.
-                if (float.TryParse(edited, out float typed)) v = typed;
+                if (float.TryParse(edited, NumberStyles.Float, CultureInfo.InvariantCulture, out float typed)) v = typed;
                 // Clamping comes after parsing, so typing 5 into a 0 to 1 option stores 1 while
                 // the field still shows 5 until the mismatch check above rewrites it on a later
                 // frame.
@@ -520,7 +521,7 @@ namespace UngodlyRavenfieldAI.Gui
             return hasRange ? ("Range " + min + " to " + max + ", default " + def + ".  ") : ("Default " + def + ".  ");
         }
 
-        private static float ParseF(string s, float fallback) { return float.TryParse(s, out float v) ? v : fallback; }
+        private static float ParseF(string s, float fallback) { return float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : fallback; }
         private static int ParseI(string s, int fallback) { return int.TryParse(s, out int v) ? v : fallback; }
 
         /// <summary>
