@@ -237,8 +237,8 @@ namespace UngodlyRavenfieldAI.Systems
             for (int i = 0; i < sq.aiMembers.Count; i++)
             {
                 AiActorController m = sq.aiMembers[i];
-                // Unlike the grouping count, deactivated members still count as alive here.
-                if (m == null || m.actor == null || m.actor.dead)
+                // As in the grouping count, deactivated members do not count as alive here.
+                if (m == null || m.actor == null || m.actor.dead || m.actor.isDeactivated)
                     continue;
                 alive++;
             }

@@ -203,10 +203,10 @@ namespace UngodlyRavenfieldAI.Systems
             float strength = Mathf.Clamp(S.ConvoySpacingStrength.V, 0f, 2f);
 
             // With a strength of 0 the throttle is untouched, and at 1 it scales straight by the
-            // gap ratio. Strengths above 1 overshoot the lerp, so a ratio of 0.5 at strength 2
-            // gives a factor of 0. Reversing throttle is left alone, because of the early return
-            // above.
-            result.y *= Mathf.Lerp(1f, shape, strength);
+            // gap ratio. Strengths above 1 overshoot the lerp, down to 0, so a ratio of 0.5 at
+            // strength 2 gives a factor of 0. Reversing throttle is left alone, because of the
+            // early return above.
+            result.y *= Mathf.Max(0f, Mathf.LerpUnclamped(1f, shape, strength));
             if (shape < 0.15f)
             {
                 result.y = 0f;

@@ -66,8 +66,8 @@ namespace UngodlyRavenfieldAI.Systems
             if (v >= 1f) return 1f;
             float str = Mathf.Clamp(S.VisibilityStrength.V, 0f, 2f);
             // A strength above 1 extrapolates past v, so ranges can shrink below the visibility
-            // itself; for example v 0.5 with strength 2 gives 0.
-            return Mathf.Lerp(1f, v, str);
+            // itself, down to 0; for example v 0.5 with strength 2 gives 0.
+            return Mathf.Max(0f, Mathf.LerpUnclamped(1f, v, str));
         }
 
         public static float ClosingFactor()
@@ -76,7 +76,7 @@ namespace UngodlyRavenfieldAI.Systems
             if (v >= 1f) return 1f;
             float str = Mathf.Clamp(S.VisibilityStrength.V, 0f, 2f);
             // Example: v 0.6 with strength 1 gives 1.4, so soldiers close in 40 percent further.
-            return Mathf.Lerp(1f, 1f + (1f - v), str);
+            return Mathf.LerpUnclamped(1f, 1f + (1f - v), str);
         }
 
         public static float FormationFactor()

@@ -19,6 +19,7 @@ namespace UngodlyRavenfieldAI.Systems
             b.CoverKind = cp.type;
             b.HasCoverKind = true;
             b.CurrentCover = cp;
+            b.CoverFailStreak = 0;
 
             float bias = CoverLeanBias(b);
             if (!Mathf.Approximately(bias, 0f))

@@ -51,13 +51,14 @@ namespace UngodlyRavenfieldAI.Systems {
             } catch { return false; }
             if (!providesHealth && !providesAmmo) return false;
 
-            bool anyoneNeeds = false;
+            bool anyoneNeeds = false, healthNeeded = false;
             // The squad-level checks are cheap early-outs before the per-member scan. If they say
             // no one needs anything, FindNeediest is never run.
-            try { anyoneNeeds = (providesHealth && sq.MemberNeedsHealth()) || (providesAmmo && sq.MemberNeedsResupply()); } catch { return false; }
+            try { healthNeeded = providesHealth && sq.MemberNeedsHealth(); anyoneNeeds = healthNeeded || (providesAmmo && sq.MemberNeedsResupply()); } catch { return false; }
             if (!anyoneNeeds) return false;
 
-            var target = FindNeediest(self, sq, providesHealth);
+            // The search is for the hurt only while someone needs health; else for the needy of ammo.
+            var target = FindNeediest(self, sq, healthNeeded);
             if (target == null) return false;
 
             float dist = Vector3.Distance(self.Position(), target.Position());

@@ -119,9 +119,8 @@ namespace UngodlyRavenfieldAI.Systems {
             float share = Mathf.Clamp01(S.WitnessShare.V);
             if (share <= 0f) return;
             Vector3 pos = victim.Position();
-            // Dedup only catches back-to-back actors of one squad. If a squad's members are spread
-            // through the list, that squad can take the share more than once.
-            int seenIndex = int.MinValue;  // skip consecutive actors of the same squad
+            // Each squad takes the share once, wherever its members stand in the list.
+            var seen = new HashSet<int>();
             for (int i = 0; i < am.actors.Count; i++) {
                 Actor a = am.actors[i];
                 if (a == null || a.dead || a.isDeactivated || !a.aiControlled) continue;
@@ -131,9 +130,7 @@ namespace UngodlyRavenfieldAI.Systems {
                 // Only AI-controlled friendlies in another squad count. The victim's own squad
                 // already took the full loss.
                 if (c == null || c.squad == null || ReferenceEquals(c.squad, ownSquad)) continue;
-                int key = KeyOf(c.squad);
-                if (key == seenIndex) continue;
-                seenIndex = key;
+                if (!seen.Add(KeyOf(c.squad))) continue;
                 Adjust(c.squad, -Mathf.Abs(S.MoraleLossPerCasualty.V) * share);
             }
         }
@@ -144,8 +141,10 @@ namespace UngodlyRavenfieldAI.Systems {
             // baseline are not in the average.
             if (_morale.Count == 0) return "morale n/a";
             float lo = float.MaxValue, hi = float.MinValue, sum = 0f;
+            float rate = Mathf.Clamp(S.MoraleRecoveryRate.V, 0.001f, 2f);
             foreach (var kv in _morale) {
-                float v = kv.Value.Value;
+                // Recovered as Of() reads it.
+                float v = Mathf.Clamp(1f + (kv.Value.Value - 1f) * Mathf.Exp(-rate * (Time.time - kv.Value.LastTouched)), S.MoraleFloor.V, S.MoraleCeiling.V);
                 if (v < lo) lo = v;
                 if (v > hi) hi = v;
                 sum += v;

@@ -53,7 +53,8 @@ namespace UngodlyRavenfieldAI.Systems
                 }
 
                 float fill = (float)w.ammo / (float)max;
-                if (fill > threshold) return;
+                // A full magazine has nothing to top up, even at a threshold of 1.
+                if (fill > threshold || fill >= 1f) return;
 
                 Brain b = Brains.Get(ctrl);
                 if (b == null) return;

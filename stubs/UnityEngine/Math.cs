@@ -180,6 +180,7 @@ namespace UnityEngine
         public static int CeilToInt(float v) { return (int)Math.Ceiling(v); }
         public static float Floor(float v) { return (float)Math.Floor(v); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float LerpUnclamped(float a, float b, float t) { return a + (b - a) * t; }
         public static float InverseLerp(float a, float b, float v) { return a != b ? Clamp01((v - a) / (b - a)) : 0f; }
         public static float MoveTowards(float cur, float target, float maxDelta)
         {
