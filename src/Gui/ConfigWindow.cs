@@ -442,7 +442,7 @@ namespace UngodlyRavenfieldAI.Gui
                 // Typed text is parsed after the slider has moved, so a valid number in the field
                 // wins over the slider on the same frame; unparsable text leaves the slider value
                 // in place.
-                if (float.TryParse(edited, NumberStyles.Float, CultureInfo.InvariantCulture, out float typed)) v = typed;
+                v = ParseF(edited, v);
                 // Clamping comes after parsing, so typing 5 into a 0 to 1 option stores 1 while
                 // the field still shows 5 until the mismatch check above rewrites it on a later
                 // frame.

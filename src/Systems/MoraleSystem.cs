@@ -34,6 +34,11 @@ namespace UngodlyRavenfieldAI.Systems {
             int key = KeyOf(sq);
             Entry e;
             if (!_morale.TryGetValue(key, out e)) return 1.0f;
+            return Recovered(e);
+        }
+
+        /// <summary>A stored entry as read now, recovered toward baseline since it was last touched.</summary>
+        private static float Recovered(Entry e) {
             // Rate is clamped to 0.001–2 per second. With rate 0.1, a squad at 0.6 reads about
             // 0.85 after 10 s, since 1 - 0.4·e^-1 ≈ 0.853.
             float rate = Mathf.Clamp(S.MoraleRecoveryRate.V, 0.001f, 2f);
@@ -141,10 +146,8 @@ namespace UngodlyRavenfieldAI.Systems {
             // baseline are not in the average.
             if (_morale.Count == 0) return "morale n/a";
             float lo = float.MaxValue, hi = float.MinValue, sum = 0f;
-            float rate = Mathf.Clamp(S.MoraleRecoveryRate.V, 0.001f, 2f);
             foreach (var kv in _morale) {
-                // Recovered as Of() reads it.
-                float v = Mathf.Clamp(1f + (kv.Value.Value - 1f) * Mathf.Exp(-rate * (Time.time - kv.Value.LastTouched)), S.MoraleFloor.V, S.MoraleCeiling.V);
+                float v = Recovered(kv.Value);
                 if (v < lo) lo = v;
                 if (v > hi) hi = v;
                 sum += v;
